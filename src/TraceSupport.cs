@@ -6,7 +6,7 @@ namespace JalbeTix {
 	public class TraceSupport : IDisposable {
 		private static TraceSupport singleton = null;
 
-		private static bool TraceAvailable = false;
+		public static bool TraceAvailable = false;
 		private TextWriter TraceWriter;
 
 		private TraceSupport(string sessionId) {
